@@ -15,7 +15,6 @@ using System.Windows.Interop;
 using System.ComponentModel;
 using System.Drawing.Imaging;
 
-using CustomClass = MyPhotoEditor.CustomClass;
 using MyPhotoEditor.Properties;
 using Com.Pelvitia.PC.MyPhotoViewer.Core;
 using Com.Pelvitia.PC.MyPhotoViewer.Collaborators.FaceDetectClassify;
@@ -1263,6 +1262,7 @@ namespace MyPhotoEditor
                     ms.Close();
                 }
                 System.Windows.MessageBox.Show(Properties.Resources.MessageBoxReadFileErrorValue, Properties.Resources.MessageBoxReadFileErrorTitle, MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
             }
 
             //ピクセルデータの格納

@@ -74,16 +74,14 @@ namespace MyPhotoEditor
                 switch (r_MaxOrMin)
                 { 
                     case 0:
-                        // Integer division truncates before the result reaches the double, so hue
-                        // is always a whole number of degrees. For example, R=255, G=128, B=0
-                        // gives 60*128/255 = 30, not 30.1.
-                        H = 60 * (G - B) / (max - min);
+                        // Computed in floating point, so R=255, G=128, B=0 gives 30.1, not 30.
+                        H = 60.0 * (G - B) / (max - min);
                         break;
                     case 1:
-                        H = 60 * (B - R) / (max - min) + 120;
+                        H = 60.0 * (B - R) / (max - min) + 120;
                         break;
                     case 2:
-                        H = 60 * (R - G) / (max - min) + 240;
+                        H = 60.0 * (R - G) / (max - min) + 240;
                         break;
                 }
 
@@ -183,9 +181,8 @@ namespace MyPhotoEditor
             g = g * 255.0;
             b = b * 255.0;
 
-            // The cast truncates instead of rounding. For example, V=0.5 gives 127.5, which
-            // becomes 127.
-            return new int[] { (int)r, (int)g, (int)b};
+            // Rounded, so a colour converted to HSV and back comes back as itself.
+            return new int[] { (int)Math.Round(r), (int)Math.Round(g), (int)Math.Round(b)};
         }
     }
 }

@@ -373,9 +373,8 @@ namespace MyPhotoEditor
 
                 //色選択情報を格納する。
                 SolidColorBrush brush = (SolidColorBrush)recBackgroundColor.Fill;
-                // This is written with a trailing space. On the next load it splits into four
-                // fields, so the saved colour falls back to the system colour.
-                setRegistryValue(strRootKeyColors, "Background", brush.Color.R.ToString() + " " + brush.Color.G.ToString() + " " + brush.Color.B.ToString() + " ", RegistryValueKind.String);
+                // Written as "R G B", the three fields that Window_Loaded reads back.
+                setRegistryValue(strRootKeyColors, "Background", brush.Color.R.ToString() + " " + brush.Color.G.ToString() + " " + brush.Color.B.ToString(), RegistryValueKind.String);
 
                 //色の変換を行う。
                 System.Drawing.Color color = new System.Drawing.Color();
