@@ -109,9 +109,15 @@ namespace MyPhotoEditor
         /// </summary>
         private static string FindNeighbourPicture(string strPath, int iDirection)
         {
+            string strFolder = Path.GetDirectoryName(strPath);
             string strName = Path.GetFileName(strPath);
             string strFound = null;
-            foreach (string strFile in Directory.GetFiles(Path.GetDirectoryName(strPath)))
+            // A start with a path in a missing folder has been reported by MainWindow already.
+            if (!Directory.Exists(strFolder))
+            {
+                return null;
+            }
+            foreach (string strFile in Directory.GetFiles(strFolder))
             {
                 if (!arrPictureExtensions.Contains(Path.GetExtension(strFile).ToLower()))
                 {
