@@ -26,15 +26,18 @@ namespace CustomClass
         // 1個前の点の位置
         Point ptPrePos;
 
+        // ユーザ定義のボーダの色（描画スレッドのペンにはOnDrawで渡す）
+        Color colorBorder = Colors.Transparent;
+
         /// <summary>
         /// ユーザ定義のボーダの色を設定する
         /// </summary>
         public Color BorderColor
         {
-            // BorderColor reads and writes the pen of the calling thread. From a thread that has
-            // not created it, penBorder is null.
-            get { return (Color)penBorder.Brush.GetValue(SolidColorBrush.ColorProperty); }
-            set { penBorder.Brush = new SolidColorBrush(value); }
+            // The pens are per thread, so the colour is kept in a field that OnDraw gives to the
+            // pen of the drawing thread. A border colour in the DrawingAttributes still wins.
+            get { return colorBorder; }
+            set { colorBorder = value; }
         }
 
         /// <summary>
@@ -110,6 +113,7 @@ namespace CustomClass
             penBorder.Thickness = penFill.Thickness + Math.Min(Math.Max(penFill.Thickness / 2, 2), 15);
 
             // 色を設定する
+            penBorder.Brush = new SolidColorBrush(colorBorder);
             SetBorderColor();
 
             int i;
@@ -166,7 +170,8 @@ namespace CustomClass
             GeometryDrawing aGeometryDrawing = new GeometryDrawing(Brushes.Transparent, penFill, myPathGeometry);
 
             // double-roundを実現するために、輪郭を描きます。
-            drawingContext.DrawGeometry(penBorder.Brush, penBorder, new LineGeometry((Point)stylusPoints[0], (Point)stylusPoints[stylusPoints.Count -1]));
+            // The outline follows the same path as the line, so it surrounds the line on curves.
+            drawingContext.DrawGeometry(Brushes.Transparent, penBorder, myPathGeometry);
             
             drawingContext.DrawDrawing(aGeometryDrawing);
         }
@@ -174,8 +179,8 @@ namespace CustomClass
         private void SetBorderColor()
         {
             // This key has to match the one that writes the border colour into the
-            // DrawingAttributes. When the key is absent or the value is unknown, the current brush
-            // stays.
+            // DrawingAttributes. When the key is absent or the value is unknown, the BorderColor
+            // brush stays.
             Guid GuidDwgAttBorderColor = new Guid(MyPhotoEditor.Properties.Resources.GuidDwgAttBorderColor);
 
             if (DrawingAttributes.ContainsPropertyData(GuidDwgAttBorderColor))

@@ -85,15 +85,16 @@ namespace MyPhotoEditor
             //生成缩放后的图像
             DrawingVisual targetVisual = new DrawingVisual();
             DrawingContext targetContext = targetVisual.RenderOpen();
-            // The drawing rectangle and the bitmap size use the same truncated sizes, so the
-            // drawing fills the bitmap exactly.
-            targetContext.DrawImage(bmp, new Rect(0, 0, (int)(bmp.PixelWidth * scalex),
-                (int)(bmp.PixelHeight * scaley)));
+            // The drawing rectangle is the bitmap's truncated pixel size in device-independent
+            // units, scaled by 96 / DPI, so the drawing fills the bitmap exactly at any DPI.
+            targetContext.DrawImage(bmp, new Rect(0, 0, (int)(bmp.PixelWidth * scalex) * 96.0 / g.DpiX,
+                (int)(bmp.PixelHeight * scaley) * 96.0 / g.DpiY));
             targetContext.Close();
 
             RenderTargetBitmap newbmp = new RenderTargetBitmap((int)(bmp.PixelWidth * scalex),
                 (int)(bmp.PixelHeight * scaley), g.DpiX, g.DpiY,
                 PixelFormats.Pbgra32);
+            g.Dispose();
             newbmp.Render(targetVisual);
 
             //设置预览图像
@@ -348,6 +349,11 @@ namespace MyPhotoEditor
                     {
                         arrNewHSV[j] = 0;
                     }
+                }
+                // A hue of -1 marks a grey, which has no hue to saturate, so it stays grey.
+                if (arrHSV[0] < 0)
+                {
+                    arrNewHSV[1] = 0;
                 }
                 int[] arrnewRGB = converter.ConvertFromHSV(arrNewHSV[0], arrNewHSV[1], arrNewHSV[2]);
                 // The converter must return 0..255, since Convert.ToByte throws on values outside

@@ -104,13 +104,16 @@ namespace MyPhotoEditor
             DrawingVisual drawVisual = new DrawingVisual();
             DrawingContext drawContext = drawVisual.RenderOpen();
 
-            drawContext.DrawImage(bmp, new Rect(0, 0, (int)(bmp.PixelWidth * fRatio), (int)(bmp.PixelHeight * fCompareHRatio)));
+            // The rectangle is in device-independent units, so it is scaled by 96 / DPI to cover
+            // exactly the render target's pixels at the window's DPI.
+            drawContext.DrawImage(bmp, new Rect(0, 0, (int)(bmp.PixelWidth * fRatio) * 96.0 / hdc.DpiX, (int)(bmp.PixelHeight * fCompareHRatio) * 96.0 / hdc.DpiY));
             drawContext.Close();
 
-            // The render target has the same truncated pixel size as the drawn rectangle. It uses
+            // The render target has the truncated pixel size the drawn rectangle covers. It uses
             // the window's DPI and Pbgra32, so each pixel is 4 bytes in B, G, R, A order. The
             // channel constants rely on that order.
             RenderTargetBitmap rtBmp = new RenderTargetBitmap((int)(bmp.PixelWidth * fRatio), (int)(bmp.PixelHeight * fCompareHRatio), hdc.DpiX, hdc.DpiY, PixelFormats.Pbgra32);
+            hdc.Dispose();
             rtBmp.Render(drawVisual);
 
             writeableBmpPreview = new WriteableBitmap(BitmapFrame.Create(rtBmp));

@@ -657,6 +657,11 @@ namespace MyPhotoEditor
         //壁紙に設定 click
         private void buttonWallpaper_Click(object sender, RoutedEventArgs e)
         {
+            // No picture after a failed load, so there is nothing to render.
+            if (writeableBmp == null)
+            {
+                return;
+            }
             int i_PixelWidth = 0;
             int i_PixelHeight = 0;
             // At 90° or 270° the rendered output is the image turned on its side, so width and
@@ -701,9 +706,20 @@ namespace MyPhotoEditor
         //領域にあわせる click
         private void buttonDisplayFitSize_Click(object sender, RoutedEventArgs e)
         {
+            // No picture after a failed load, so there is no size to fit.
+            if (writeableBmp == null)
+            {
+                return;
+            }
             //表示エリアに収まる倍率を縦横で計算し、小さい方をsliderImageSizeに設定する
             double dSizeWidth = (this.gridImageArea.ActualWidth - 2) / writeableBmp.PixelWidth;
             double dSizeHeight = (this.gridImageArea.ActualHeight - 2) / writeableBmp.PixelHeight;
+            //回転した分を加味
+            if (this.rotateTransform.Angle == 90 || this.rotateTransform.Angle == 270)
+            {
+                dSizeWidth = (this.gridImageArea.ActualWidth - 2) / writeableBmp.PixelHeight;
+                dSizeHeight = (this.gridImageArea.ActualHeight - 2) / writeableBmp.PixelWidth;
+            }
             dSizeWidth = Math.Min(dSizeWidth, dSizeHeight);
             dSizeHeight = dSizeWidth;
             this.sliderImageSize.Value = dSizeWidth;
@@ -772,9 +788,9 @@ namespace MyPhotoEditor
         //画像補正_[リセット] click
         private void buttonResetCorrection_Click(object sender, RoutedEventArgs e)
         {
-            // The list is empty only if the load produced no pixels. In that case there is nothing
-            // to restore.
-            if (this.listPixelDataForReset.Count == 0)
+            // writeableBmp is null after a failed load, and the list is empty if the load produced
+            // no pixels. In either case there is nothing to restore.
+            if (writeableBmp == null || this.listPixelDataForReset.Count == 0)
             {
                 return;
             }
@@ -858,7 +874,8 @@ namespace MyPhotoEditor
             System.Windows.Controls.ListBox lBox = (System.Windows.Controls.ListBox)sender;
             System.Windows.Controls.ListBoxItem lbi = (System.Windows.Controls.ListBoxItem)lBox.SelectedItem;
 
-            if (lbi.Content != null)
+            // Ctrl+click on the selected colour clears the selection, so lbi can be null.
+            if (lbi != null && lbi.Content != null)
             {
                 // Every colour item holds a Rectangle with a solid fill, which the casts below
                 // rely on.
@@ -1431,7 +1448,8 @@ namespace MyPhotoEditor
 
             //ファイル名（拡張子を除く）
             int iLength = fi.Name.LastIndexOf(".");
-            string strFileName = fi.Name.Remove(iLength);
+            // A name without a dot has no extension to remove.
+            string strFileName = iLength < 0 ? fi.Name : fi.Name.Remove(iLength);
             this.textValueName.Text = strFileName;
 
             //Event名
@@ -1783,6 +1801,8 @@ namespace MyPhotoEditor
                 strNewFileName = savingImageWindow.FilePath;
 
                 //保存しているときエラーが起こったらfalseを返す
+                // fs is declared here, so the catch can close it when the encoder throws.
+                FileStream fs = null;
                 try
                 {
                     //表示画像にインクキャンバスで筆を描画した画像
@@ -1838,7 +1858,7 @@ namespace MyPhotoEditor
                     }
                     
                     //JPEG形式で保存する
-                    FileStream fs = new FileStream(strNewFileName, FileMode.Create);
+                    fs = new FileStream(strNewFileName, FileMode.Create);
                     JpegBitmapEncoder encorder = new JpegBitmapEncoder();
                     // Saved at the highest JPEG quality setting, since every save re-encodes the
                     // image.
@@ -1881,6 +1901,10 @@ namespace MyPhotoEditor
                 }
                 catch
                 {
+                    if (fs != null)
+                    {
+                        fs.Close();
+                    }
                     System.Windows.MessageBox.Show(Properties.Resources.MessageBoxSaveImageErrorValue, Properties.Resources.MessageBoxSaveImageErrorTitle, MessageBoxButton.OK, MessageBoxImage.Error);
                     bRes = false;
                 }
@@ -2020,8 +2044,8 @@ namespace MyPhotoEditor
         //画像の編集処理（赤目補正・色補正(RGB)・色補正(HSV)）
         private void EditImageData(string strEditType)
         {
-            //画像補正ができない場合は表示
-            if ((this.writeableBmp.Format.BitsPerPixel + 7) / 8 < 3)
+            //画像補正ができない場合は表示（読み込みに失敗した場合も含む）
+            if (this.writeableBmp == null || (this.writeableBmp.Format.BitsPerPixel + 7) / 8 < 3)
             {
                 System.Windows.MessageBox.Show(Properties.Resources.MessageBoxImageCorrectionErrorValue, Properties.Resources.MessageBoxImageCorrectionErrorTitle, MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
@@ -2247,6 +2271,11 @@ namespace MyPhotoEditor
                     {
                         arrReplaceToHSV[j] = 0;
                     }
+                }
+                // A hue of -1 marks a grey, which has no hue to saturate, so it stays grey.
+                if (arrHSV[0] < 0)
+                {
+                    arrReplaceToHSV[1] = 0;
                 }
 
                 //変更後のRGBを作る

@@ -35,9 +35,8 @@ namespace MyPhotoEditor
             this.textBoxFolderNameValue.Text = fileInfo.DirectoryName;
 
             int iIndex = fileInfo.Name.LastIndexOf(".");
-            // This assumes the name contains a dot. Without one, LastIndexOf returns -1 and Remove
-            // throws.
-            string strFileNameExceptExtension = fileInfo.Name.Remove(iIndex);
+            // A name without a dot has no extension to remove, and is used whole.
+            string strFileNameExceptExtension = iIndex < 0 ? fileInfo.Name : fileInfo.Name.Remove(iIndex);
 
             // 修正していないファイルが存在したら、ファイル名にある番号をアップする
             int iValue = 1;
