@@ -113,7 +113,6 @@ namespace CustomClass
             penBorder.Thickness = penFill.Thickness + Math.Min(Math.Max(penFill.Thickness / 2, 2), 15);
 
             // 色を設定する
-            penBorder.Brush = new SolidColorBrush(colorBorder);
             SetBorderColor();
 
             int i;
@@ -180,7 +179,7 @@ namespace CustomClass
         {
             // This key has to match the one that writes the border colour into the
             // DrawingAttributes. When the key is absent or the value is unknown, the BorderColor
-            // brush stays.
+            // colour is used.
             Guid GuidDwgAttBorderColor = new Guid(MyPhotoEditor.Properties.Resources.GuidDwgAttBorderColor);
 
             if (DrawingAttributes.ContainsPropertyData(GuidDwgAttBorderColor))
@@ -208,6 +207,8 @@ namespace CustomClass
                     }
                 }
             }
+
+            penBorder.Brush = new SolidColorBrush(colorBorder);
         }
 
     }
