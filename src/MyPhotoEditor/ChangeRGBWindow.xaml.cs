@@ -21,9 +21,9 @@ namespace MyPhotoEditor
         /// These are byte offsets inside one Pbgra32 pixel. Blue is first, then green, then red.
         /// They are also the indices into the shared delta array.
         /// </summary>
-        private const int COLOR_CHANNEL_BATE_OF_BLUE = 0;     //ブルーのチャンネル
-        private const int COLOR_CHANNEL_BATE_OF_GREEN = 1;    //グリーンのチャンネル
-        private const int COLOR_CHANNEL_BATE_OF_RED = 2;      //レッドのチャンネル
+        private const int COLOR_CHANNEL_BYTE_OF_BLUE = 0;     //ブルーのチャンネル
+        private const int COLOR_CHANNEL_BYTE_OF_GREEN = 1;    //グリーンのチャンネル
+        private const int COLOR_CHANNEL_BYTE_OF_RED = 2;      //レッドのチャンネル
 
         private HwndSource hwndSource = null;    //ウィンドウハンドル
 
@@ -205,13 +205,13 @@ namespace MyPhotoEditor
         private void buttonOK_Click(object sender, RoutedEventArgs e)
         {
             //値を明度（ブルー）に渡す。
-            arrDeltaRGB[COLOR_CHANNEL_BATE_OF_BLUE] = sliderColorPhaseBlue.Value;
+            arrDeltaRGB[COLOR_CHANNEL_BYTE_OF_BLUE] = sliderColorPhaseBlue.Value;
 
             //値を明度（グリーン）に渡す。
-            arrDeltaRGB[COLOR_CHANNEL_BATE_OF_GREEN] = sliderColorPhaseGreen.Value;
+            arrDeltaRGB[COLOR_CHANNEL_BYTE_OF_GREEN] = sliderColorPhaseGreen.Value;
 
             //値を明度（レッド）に渡す。
-            arrDeltaRGB[COLOR_CHANNEL_BATE_OF_RED] = sliderColorPhaseRed.Value;
+            arrDeltaRGB[COLOR_CHANNEL_BYTE_OF_RED] = sliderColorPhaseRed.Value;
 
             DialogResult = true;
             Close();
@@ -220,13 +220,13 @@ namespace MyPhotoEditor
         private void buttonCancel_Click(object sender, RoutedEventArgs e)
         {
             //ゼロを明度（ブルー）に渡す。
-            arrDeltaRGB[COLOR_CHANNEL_BATE_OF_BLUE] = 0.0;
+            arrDeltaRGB[COLOR_CHANNEL_BYTE_OF_BLUE] = 0.0;
 
             //ゼロを明度（グリーン）に渡す。
-            arrDeltaRGB[COLOR_CHANNEL_BATE_OF_GREEN] = 0.0;
+            arrDeltaRGB[COLOR_CHANNEL_BYTE_OF_GREEN] = 0.0;
 
             //ゼロを明度（レッド）に渡す。
-            arrDeltaRGB[COLOR_CHANNEL_BATE_OF_RED] = 0.0;
+            arrDeltaRGB[COLOR_CHANNEL_BYTE_OF_RED] = 0.0;
 
             DialogResult = false;
             Close();
@@ -287,15 +287,15 @@ namespace MyPhotoEditor
                 //オブジェクトによってチャンネルを判断する。
                 if (strChg == sliderColorPhaseRed.Name)
                 {
-                    intColor = COLOR_CHANNEL_BATE_OF_RED;
+                    intColor = COLOR_CHANNEL_BYTE_OF_RED;
                 }
                 else if (strChg == sliderColorPhaseGreen.Name)
                 {
-                    intColor = COLOR_CHANNEL_BATE_OF_GREEN;
+                    intColor = COLOR_CHANNEL_BYTE_OF_GREEN;
                 }
                 else if (strChg == sliderColorPhaseBlue.Name)
                 {
-                    intColor = COLOR_CHANNEL_BATE_OF_BLUE;
+                    intColor = COLOR_CHANNEL_BYTE_OF_BLUE;
                 }
 
                 //プレビュー用画像と明度の値を表示部に表示するために渡す。
@@ -326,15 +326,15 @@ namespace MyPhotoEditor
             //オブジェクトによってチャンネルを判断する。
             if (strSld == sliderColorPhaseRed.Name)
             {
-                intColor = COLOR_CHANNEL_BATE_OF_RED;
+                intColor = COLOR_CHANNEL_BYTE_OF_RED;
             }
             else if (strSld == sliderColorPhaseGreen.Name)
             {
-                intColor = COLOR_CHANNEL_BATE_OF_GREEN;
+                intColor = COLOR_CHANNEL_BYTE_OF_GREEN;
             }
             else if (strSld == sliderColorPhaseBlue.Name)
             {
-                intColor = COLOR_CHANNEL_BATE_OF_BLUE;
+                intColor = COLOR_CHANNEL_BYTE_OF_BLUE;
             }
 
             //プレビュー用画像と明度の値を表示部に表示するために渡す。
@@ -375,7 +375,7 @@ namespace MyPhotoEditor
             // The value is truncated toward zero, so 0.456 shows "+45%" and -0.004 shows "+0%".
             int intResult = (int)(value * 100.0);
 
-            if (c == COLOR_CHANNEL_BATE_OF_BLUE)
+            if (c == COLOR_CHANNEL_BYTE_OF_BLUE)
             {
                 if (intResult >= 0)
                 {
@@ -386,7 +386,7 @@ namespace MyPhotoEditor
                     textBlockBlueValue.Text = intResult.ToString() + "%";
                 }
             }
-            else if (c == COLOR_CHANNEL_BATE_OF_GREEN)
+            else if (c == COLOR_CHANNEL_BYTE_OF_GREEN)
             {
                 if (intResult >= 0)
                 {
@@ -397,7 +397,7 @@ namespace MyPhotoEditor
                     textBlockGreenValue.Text = intResult.ToString() + "%";
                 }
             }
-            else if (c == COLOR_CHANNEL_BATE_OF_RED)
+            else if (c == COLOR_CHANNEL_BYTE_OF_RED)
             {
                 if (intResult >= 0)
                 {

@@ -174,12 +174,12 @@ namespace MyPhotoEditor
             rotateTransformMT.CenterX = gridInkCanvasImageArea.ActualWidth / 2;
             rotateTransformMT.CenterY = gridInkCanvasImageArea.ActualHeight / 2;
             //上記TransformGroupを作成
-            TransformGroup transGroup_ = new TransformGroup();
-            transGroup_.Children.Add(rotateTransform);
-            transGroup_.Children.Add(scTransform);
-            transGroup_.Children.Add(rotateTransformMT);          //[MultiTouch]MultiTouch用・追加
+            TransformGroup transGroup = new TransformGroup();
+            transGroup.Children.Add(rotateTransform);
+            transGroup.Children.Add(scTransform);
+            transGroup.Children.Add(rotateTransformMT);          //[MultiTouch]MultiTouch用・追加
             //inkCanvasImageAreaにInkCanvasにTransformGroupをセット
-            inkCanvasImageArea.LayoutTransform = transGroup_;
+            inkCanvasImageArea.LayoutTransform = transGroup;
             //InkCanvasにペンオプションをセット
             inkCanvasImageArea.EditingMode = InkCanvasEditingMode.None;  //デフォルト設定
             // dwgAttInk is shared by reference. Later changes to its colour, size or border data
@@ -189,10 +189,10 @@ namespace MyPhotoEditor
             gridInkCanvasImageArea.Children.Add(inkCanvasImageArea);
             //EventHandlerを設定
             inkCanvasImageArea.Strokes.StrokesChanged += new StrokeCollectionChangedEventHandler(inkCanvasImageArea_StrokesChanged);
-            inkCanvasImageArea.EditingModeChanged += new System.Windows.RoutedEventHandler(inkCnavasImageArea_EditingModeChanged);
+            inkCanvasImageArea.EditingModeChanged += new System.Windows.RoutedEventHandler(inkCanvasImageArea_EditingModeChanged);
 
             //FileDataを取得して、ウィンドウを初期化する
-            SetFileDataAndUpdataComponent(fd);
+            SetFileDataAndUpdateComponent(fd);
 
         }
 
@@ -1052,7 +1052,7 @@ namespace MyPhotoEditor
         }
 
         //[キャンバス]インクキャンバスの編集モードが変更したときのイベント処理
-        private void inkCnavasImageArea_EditingModeChanged(object sender, System.Windows.RoutedEventArgs e)
+        private void inkCanvasImageArea_EditingModeChanged(object sender, System.Windows.RoutedEventArgs e)
         {
             //ペンのとき、Widthで制御
             if (inkCanvasImageArea.EditingMode == InkCanvasEditingMode.Ink)
@@ -1241,7 +1241,7 @@ namespace MyPhotoEditor
         }
 
         //画像の初期化
-        private void SetFileDataAndUpdataComponent(FileData fd)
+        private void SetFileDataAndUpdateComponent(FileData fd)
         {
             // 手書き領域をクリア。
             inkCanvasImageArea.Strokes.Clear();
@@ -1492,7 +1492,7 @@ namespace MyPhotoEditor
 
 
         //画像の回転
-        private void RotateImage(bool isCrockwise)
+        private void RotateImage(bool isClockwise)
         {
             //開いている画像が編集されている場合、確認の上、保存する
             string strWantSaveFilePath = "";
@@ -1542,7 +1542,7 @@ namespace MyPhotoEditor
             }
 
             // 回転。
-            if (isCrockwise)
+            if (isClockwise)
             {
                 // The angle only ever holds 0, 90, 180 or 270, which the int cast and cases rely
                 // on. Clockwise adds 90 and wraps 270 to 0.
@@ -1589,7 +1589,7 @@ namespace MyPhotoEditor
             {
                 orientationData = 1;
             }
-            if (isCrockwise)
+            if (isClockwise)
             {
                 //Exifの方向情報変更（時計回りに回転した場合）
                 switch (orientationData)
@@ -1813,8 +1813,8 @@ namespace MyPhotoEditor
                     int i_SmallPixelHeight = 0;
                     // The original file is decoded again only to learn whether it has an embedded
                     // thumbnail, and its size. IgnoreImageCache makes this a fresh read.
-                    BitmapDecoder bmpDecorder = BitmapDecoder.Create(new Uri(this.EditedFileData.Path), BitmapCreateOptions.IgnoreImageCache, BitmapCacheOption.Default);
-                    BitmapFrame srcBmp = bmpDecorder.Frames[0];
+                    BitmapDecoder bmpDecoder = BitmapDecoder.Create(new Uri(this.EditedFileData.Path), BitmapCreateOptions.IgnoreImageCache, BitmapCacheOption.Default);
+                    BitmapFrame srcBmp = bmpDecoder.Frames[0];
                     if (this.rotateTransform.Angle == 0 || this.rotateTransform.Angle == 180)
                     {
                         i_PixelWidth = writeableBmp.PixelWidth;
@@ -1859,21 +1859,21 @@ namespace MyPhotoEditor
                     
                     //JPEG形式で保存する
                     fs = new FileStream(strNewFileName, FileMode.Create);
-                    JpegBitmapEncoder encorder = new JpegBitmapEncoder();
+                    JpegBitmapEncoder encoder = new JpegBitmapEncoder();
                     // Saved at the highest JPEG quality setting, since every save re-encodes the
                     // image.
-                    encorder.QualityLevel = 100;
+                    encoder.QualityLevel = 100;
 
                     //元の画像に縮小サムネイルがあった場合は、保存時にも縮小サムネイルを付ける
                     if (srcBmp.Thumbnail != null)
                      {
-                        encorder.Frames.Add(BitmapFrame.Create(rtBmp, rtBmpThumbnail));
+                        encoder.Frames.Add(BitmapFrame.Create(rtBmp, rtBmpThumbnail));
                     }
                     else
                     {
-                        encorder.Frames.Add(BitmapFrame.Create(rtBmp));
+                        encoder.Frames.Add(BitmapFrame.Create(rtBmp));
                     }
-                    encorder.Save(fs);
+                    encoder.Save(fs);
                     
                     fs.Close();
 
@@ -1956,7 +1956,7 @@ namespace MyPhotoEditor
             }
             //画像の変更破棄OR保存完了→新しいFileDataで初期化
             InitializeComponent();
-            SetFileDataAndUpdataComponent(fd);
+            SetFileDataAndUpdateComponent(fd);
             SetInkCanvasEditMode();
         }
 

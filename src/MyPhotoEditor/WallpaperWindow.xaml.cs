@@ -177,9 +177,9 @@ namespace MyPhotoEditor
                     // The preview file is written when the dialog loads, so Preview can apply it
                     // right away. OK writes a separate file, and the preview file is then deleted.
                     f = File.Create(strFolderPathWallpaper + @"\" + strFileNamePreviewWallpaper);
-                    BmpBitmapEncoder bmpEncoder2 = new BmpBitmapEncoder();
-                    bmpEncoder2.Frames.Add(BitmapFrame.Create(writeableBmpWallpaper));
-                    bmpEncoder2.Save(f);
+                    BmpBitmapEncoder bmpEncoder = new BmpBitmapEncoder();
+                    bmpEncoder.Frames.Add(BitmapFrame.Create(writeableBmpWallpaper));
+                    bmpEncoder.Save(f);
                 }
                 catch
                 {
@@ -229,9 +229,9 @@ namespace MyPhotoEditor
                 try
                 {
                     f = File.Create(strFolderPathWallpaper + @"\" + strFileNameWallpaper);
-                    BmpBitmapEncoder bmpEncoder2 = new BmpBitmapEncoder();
-                    bmpEncoder2.Frames.Add(BitmapFrame.Create(writeableBmpWallpaper));
-                    bmpEncoder2.Save(f);
+                    BmpBitmapEncoder bmpEncoder = new BmpBitmapEncoder();
+                    bmpEncoder.Frames.Add(BitmapFrame.Create(writeableBmpWallpaper));
+                    bmpEncoder.Save(f);
                 }
                 catch
                 {
