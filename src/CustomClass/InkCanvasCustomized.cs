@@ -33,7 +33,7 @@ namespace CustomClass
             _editingOperationCount = 0;
 
             // DynamicRendererの処理手動
-            this.DynamicRenderer = (DynamicRenderer)rendererCustomized;
+            this.DynamicRenderer = rendererCustomized;
 
             this.UseCustomCursor = true;
 

@@ -46,10 +46,9 @@ namespace MyPhotoEditor
             }
             else if (msg == Win32API.WM_SYSCOMMAND)    //系统命令
             {
-                int wp = wParam.ToInt32();
                 // The low four bits of a system command's wParam are used internally by Windows,
                 // so they are masked off before comparing with SC_CLOSE.
-                if ((wp & 0xFFF0) == Win32API.SC_CLOSE)
+                if ((wParam.ToInt32() & 0xFFF0) == Win32API.SC_CLOSE)
                 {
                     //屏蔽ALT+F4关闭窗口
                     handled = true;
@@ -171,7 +170,7 @@ namespace MyPhotoEditor
             // bytes.
             int rowSize = bytesPerPixel * writeableBmpPreview.PixelWidth;
 
-            arrPixelDataBase = new byte[(int)writeableBmpPreview.PixelHeight * rowSize];
+            arrPixelDataBase = new byte[writeableBmpPreview.PixelHeight * rowSize];
             writeableBmpPreview.CopyPixels(Int32Rect.Empty, arrPixelDataBase, rowSize, 0);
 
             //保存参数
@@ -307,9 +306,8 @@ namespace MyPhotoEditor
                 return false;
             }
 
-            byte[] pxDataBase = new byte[arrPixelDataBase.Length];
             // Works on a copy so the base pixels stay the starting point for the next change.
-            pxDataBase = (byte[])arrPixelDataBase.Clone();
+            byte[] pxDataBase = (byte[])arrPixelDataBase.Clone();
 
             //Calculate bytes per pixel of source
             int nBytesPerPixel = (writeableBmpPreview.Format.BitsPerPixel + 7) / 8;

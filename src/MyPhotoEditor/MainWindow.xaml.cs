@@ -863,8 +863,6 @@ namespace MyPhotoEditor
         //描画_[筆種リストボックス]
         private void comboBoxPenVariety_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            System.Windows.Controls.ComboBox cBox = (System.Windows.Controls.ComboBox)sender;
-
             SetInkCanvasEditMode();
         }
 
@@ -880,8 +878,7 @@ namespace MyPhotoEditor
                 // Every colour item holds a Rectangle with a solid fill, which the casts below
                 // rely on.
                 Rectangle rec = (Rectangle)lbi.Content;
-                SolidColorBrush selectedColor = new SolidColorBrush();
-                selectedColor = (SolidColorBrush)rec.Fill;
+                SolidColorBrush selectedColor = (SolidColorBrush)rec.Fill;
 
                 //ペンオプションの変更
                 dwgAttInk.Color = selectedColor.Color;
@@ -2161,12 +2158,12 @@ namespace MyPhotoEditor
                 // half as tall, centred vertically on them. For a width of 40, the height is 20
                 // and the top is the smaller Y minus 10.
                 int iLeftEyeHeight = iLeftEyeWidth / 2;
-                int iMinLeftTop = (int)Math.Min((int)(results[fCount].LeftEyeHeadPosition.Y - iLeftEyeHeight / 2), (int)(results[fCount].LeftEyeCornerPosition.Y - iLeftEyeHeight / 2));
+                int iMinLeftTop = Math.Min((int)(results[fCount].LeftEyeHeadPosition.Y - iLeftEyeHeight / 2), (int)(results[fCount].LeftEyeCornerPosition.Y - iLeftEyeHeight / 2));
 
                 //右目
                 int iRightEyeWidth = (int)Math.Abs(results[fCount].RightEyeHeadPosition.X - results[fCount].RightEyeCornerPosition.X);
                 int iRightEyeHeight = iRightEyeWidth / 2;
-                int iMinRightTop = (int)Math.Min((int)(results[fCount].RightEyeHeadPosition.Y - iRightEyeHeight / 2), (int)(results[fCount].RightEyeCornerPosition.Y - iRightEyeHeight / 2));
+                int iMinRightTop = Math.Min((int)(results[fCount].RightEyeHeadPosition.Y - iRightEyeHeight / 2), (int)(results[fCount].RightEyeCornerPosition.Y - iRightEyeHeight / 2));
 
                 //対象領域を取得
                 //　左目

@@ -106,9 +106,9 @@ namespace MyPhotoEditor
             }
             else
             {
-                S = ((double)max - (double)min) / (double)max;
+                S = ((double)max - min) / max;
             }
-            V = (double)max / 255.0;
+            V = max / 255.0;
 
             return new double[] { H, S, V};
         }

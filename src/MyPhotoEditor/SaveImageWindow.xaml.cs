@@ -89,13 +89,12 @@ namespace MyPhotoEditor
                         if (IntPtr.Zero != hMenu)
                         {
                             // 閉じるメニュー無効化
-                            Win32API.EnableMenuItem(hMenu, (uint)Win32API.SysCommands.SC_CLOSE, (uint)Win32API.MFFlags.MF_GRAYED);
+                            Win32API.EnableMenuItem(hMenu, Win32API.SC_CLOSE, Win32API.MF_GRAYED);
                         }
                         break;
                     }
 
-                // WM_SYSCOMMAND
-                case 0x0112:
+                case Win32API.WM_SYSCOMMAND:
                     {
                         // The low four bits of wParam are used by the system and are masked off.
                         // Marking SC_CLOSE handled also blocks Alt+F4 and the title-bar close

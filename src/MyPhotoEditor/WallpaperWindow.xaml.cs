@@ -194,10 +194,9 @@ namespace MyPhotoEditor
             System.Windows.Forms.ColorDialog colorDialog = new System.Windows.Forms.ColorDialog();
             if (colorDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                System.Windows.Media.Color selectedColor = new System.Windows.Media.Color();
                 // Keeps the alpha from the Windows Forms colour. Only R, G and B are written to
                 // the registry and to SetSysColors.
-                selectedColor = System.Windows.Media.Color.FromArgb(colorDialog.Color.A, colorDialog.Color.R, colorDialog.Color.G, colorDialog.Color.B);
+                System.Windows.Media.Color selectedColor = System.Windows.Media.Color.FromArgb(colorDialog.Color.A, colorDialog.Color.R, colorDialog.Color.G, colorDialog.Color.B);
                 recBackgroundColor.Fill = new SolidColorBrush(selectedColor);
             }
         }
@@ -377,8 +376,7 @@ namespace MyPhotoEditor
                 setRegistryValue(strRootKeyColors, "Background", brush.Color.R.ToString() + " " + brush.Color.G.ToString() + " " + brush.Color.B.ToString(), RegistryValueKind.String);
 
                 //色の変換を行う。
-                System.Drawing.Color color = new System.Drawing.Color();
-                color = System.Drawing.Color.FromArgb(brush.Color.A, brush.Color.R, brush.Color.G, brush.Color.B);
+                System.Drawing.Color color = System.Drawing.Color.FromArgb(brush.Color.A, brush.Color.R, brush.Color.G, brush.Color.B);
                 // ToWin32 produces the 0x00BBGGRR COLORREF that SetSysColors expects. It changes
                 // the live desktop colour at once, in addition to the registry value.
                 int[] intArrayColor = { System.Drawing.ColorTranslator.ToWin32(color) };
@@ -414,8 +412,7 @@ namespace MyPhotoEditor
                 setRegistryValue(strRootKeyColors, "Background", strPreBackgroundColor, RegistryValueKind.String);
 
                 //色の変換を行う。
-                System.Drawing.Color color = new System.Drawing.Color();
-                color = System.Drawing.Color.FromArgb(colorPreBackgroundColor.A, colorPreBackgroundColor.R, colorPreBackgroundColor.G, colorPreBackgroundColor.B);
+                System.Drawing.Color color = System.Drawing.Color.FromArgb(colorPreBackgroundColor.A, colorPreBackgroundColor.R, colorPreBackgroundColor.G, colorPreBackgroundColor.B);
                 int[] intArrayColor = { System.Drawing.ColorTranslator.ToWin32(color) };
                 Win32API.SetSysColors(1, intArrayElements, intArrayColor);
 

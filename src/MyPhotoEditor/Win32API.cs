@@ -16,16 +16,6 @@ namespace MyPhotoEditor
         public const uint MF_BYCOMMAND = 0x00000000;
         public const uint MF_GRAYED = 0x00000001;
 
-        public enum SysCommands : uint
-        {
-            SC_CLOSE = 0xF060
-        }
-
-        public enum MFFlags : uint
-        {
-            MF_GRAYED = 0x00000001
-        }
-
         [DllImport("user32.dll")]
         public static extern IntPtr GetSystemMenu(IntPtr hWnd, bool bRevert);
 
