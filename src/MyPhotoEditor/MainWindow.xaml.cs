@@ -1444,9 +1444,7 @@ namespace MyPhotoEditor
             this.textValueDate.Text = strYear + "/" + strMonth + "/" + strDay + " " + strHour + ":" + strMinute;
 
             //ファイル名（拡張子を除く）
-            int iLength = fi.Name.LastIndexOf(".");
-            // A name without a dot has no extension to remove.
-            string strFileName = iLength < 0 ? fi.Name : fi.Name.Remove(iLength);
+            string strFileName = System.IO.Path.GetFileNameWithoutExtension(fi.Name);
             this.textValueName.Text = strFileName;
 
             //Event名

@@ -34,9 +34,7 @@ namespace MyPhotoEditor
             strFileExtension = fileInfo.Extension;
             this.textBoxFolderNameValue.Text = fileInfo.DirectoryName;
 
-            int iIndex = fileInfo.Name.LastIndexOf(".");
-            // A name without a dot has no extension to remove, and is used whole.
-            string strFileNameExceptExtension = iIndex < 0 ? fileInfo.Name : fileInfo.Name.Remove(iIndex);
+            string strFileNameExceptExtension = Path.GetFileNameWithoutExtension(fileInfo.Name);
 
             // 修正していないファイルが存在したら、ファイル名にある番号をアップする
             int iValue = 1;
